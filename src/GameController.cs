@@ -276,7 +276,7 @@ public class GameController : MonoBehaviour
         else if (!(PlayerPrefs.HasKey("Level_Completed")) || (PlayerPrefs.GetString("Level_Completed").Equals("NotSet")))
         {
             PlayerPrefs.SetString("Level_Completed", "NotSet");
-            PlayerPrefs.SetString("Level2_Complete", "false");
+            PlayerPrefs.SetString("Level2_Completed", "false");
             OpenMenu("MainMenu");
             currnetMenu = MenuStae.menu;
         }
@@ -306,7 +306,7 @@ public class GameController : MonoBehaviour
         if (!(PlayerPrefs.HasKey("Level_Completed")) || (PlayerPrefs.GetString("Level_Completed").Equals("NotSet")))
         {
             PlayerPrefs.SetString("Level_Completed", "NotSet");
-            PlayerPrefs.SetString("Level2_Complete", "false");
+            PlayerPrefs.SetString("Level2_Completed", "false");
             OpenMenu("MainMenu");
             currnetMenu = MenuStae.gameOver;
         }
@@ -427,6 +427,24 @@ public class GameController : MonoBehaviour
                     cashTxt.color = Color.white;
                     cashTarget = 0; cashValue = 0;
                     CashEffect.Stop();
+                }
+            }
+            if (isGoldUpdated)
+            {
+                if (timerGold >= 0.0001f)
+                {
+                    timerGold = 0;
+                    goldCurrent += 10;
+                    goldTxt.color = Color.cyan;
+                    goldTxt.text = goldCurrent.ToString();
+                }
+                if (goldCurrent >= goldTarget)
+                {
+                    isGoldUpdated = false;
+                    setHeaderUI("gold", goldValue);
+                    goldTxt.color = Color.white;
+                    goldTarget = 0; goldValue = 0;
+                    GoldEffect.Stop();
                 }
             }
         }
@@ -557,7 +575,7 @@ public class GameController : MonoBehaviour
         CashEffect.Play();
     }
     /// <summary>
-    /// Sets up the gold counter fields, but Update only advances the cash counter.
+    /// Sets up the gold counter fields, which Update advances as it does the cash counter.
     /// </summary>
     public void UpdateGold(int inc)
     {
@@ -570,6 +588,10 @@ public class GameController : MonoBehaviour
     }
     public void UpdateEnergy(int inc)
     {
+        PlayerPrefs.SetInt("curr_energy", (PlayerPrefs.GetInt("curr_energy") + inc));
+        currentEnergy = PlayerPrefs.GetInt("curr_energy");
+        TotalEnergy = PlayerPrefs.GetInt("total_energy");
+        energyBar.fillAmount = (currentEnergy * 1.0f) / TotalEnergy;
     }
     public void UpdateXP(int inc)
     {

@@ -9,8 +9,7 @@ using UnityEngine.UI;
 public class GamePlayController : MonoBehaviour
 {
 		/// <summary>
-		/// Static, so the value outlives the scene. It is never reset to false here, so after a
-		/// game ends Update will not run the clock again unless other code clears it.
+		/// Static, so the value outlives the scene; Awake sets it back to false for each level.
 		/// </summary>
 		public static bool isOver = false;
 		
@@ -116,6 +115,7 @@ public class GamePlayController : MonoBehaviour
 			//set black screen to clear before level appear
 			blacky.CrossFadeAlpha(0f, .01f, true);
 			isPause = false;
+			isOver = false;
 			hitText.CrossFadeAlpha(0f,1f, true);	
 			//Grab the level and the total target
 			level = PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level") - 1; ;

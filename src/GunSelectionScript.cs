@@ -54,9 +54,7 @@ public class GunSelectionScript : MonoBehaviour {
 		// starts at once with a fixed gun name.
 		if (!PlayerPrefs.HasKey ("Level_Completed") || PlayerPrefs.GetString ("Level_Completed").Equals ("NotSet")) {
 			GunSelectionPanel.SetActive (false);
-			// The casing here differs from the "Sniper AK47" entries the switches match, so any
-			// lookup by this name only finds an entry spelled the same way.
-			currentSelectedGun = "Sniper Ak47";
+			currentSelectedGun = "Sniper AK47";
 			// This invokes GunSelectionClicked directly, so it relies on OnEnable having already
 			// subscribed DisableThis before Start runs.
 			StartGameWithSelection ();
@@ -258,15 +256,14 @@ public class GunSelectionScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Formats seconds as mm:ss with zero padding, e.g. 125.4 gives Mins 2 and seconds 5.4, shown
+	/// Formats rounded seconds as mm:ss with zero padding, e.g. 125.4 gives Mins 2 and seconds 5, shown
 	/// as "02:05".
 	/// </summary>
 	void UpdateTimerText(string GunName,float CountDown){
-		float Mins = Mathf.Floor(CountDown / 60);
-		float tempSeconds = CountDown % 60;
+		float Mins = Mathf.Floor(Mathf.Round(CountDown) / 60);
+		float tempSeconds = Mathf.Round(CountDown) % 60;
 		string MainText = string.Empty;
 
-		// Rounding can make seconds 60, e.g. 59.6 gives ":60"; the minute value is not carried.
 		if (Mathf.Round (Mins) >= 0 && Mathf.Round (Mins) < 10)
 			MainText = "0" + Mathf.Round (Mins);
 		else {

@@ -120,21 +120,19 @@ public class GunSkinUI : MonoBehaviour {
 	/// </summary>
 	void EnableColorAlpha(string GunName)
 	{
-		// These cases use different gun names from the "Sniper" names used elsewhere, so they only
-		// match callers that pass these names.
 		tempColor.a = 1;
 		switch (GunName) {
 
-		case "Shotgun":
+		case "Sniper AK47":
 			checkBox [0].color = tempColor;
 			break;
-		case "MP5":
+		case "Sniper F":
 			checkBox [1].color = tempColor;
 			break;
-		case "M4":
+		case "Sniper assault":
 			checkBox [2].color = tempColor;
 			break;
-		case "AK47":
+		case "Sniper K":
 			checkBox [3].color = tempColor;
 			break;
 		}
@@ -153,18 +151,18 @@ public class GunSkinUI : MonoBehaviour {
 		print ("GunName"+GunName);
 		if (SkinType.Equals ("Buy")) {
 			switch (GunName) {
-			case "Shotgun":
+			case "Sniper AK47":
 				GunBg.sprite = PurchaseSprite [0];
 				break;
-			case "MP5":
+			case "Sniper F":
 
 				GunBg.sprite = PurchaseSprite [1];
 				break;
-			case "M4":
+			case "Sniper assault":
 
 				GunBg.sprite = PurchaseSprite [2];
 				break;
-			case "AK47":
+			case "Sniper K":
 
 				GunBg.sprite = PurchaseSprite [3];
 				break;
@@ -174,18 +172,18 @@ public class GunSkinUI : MonoBehaviour {
 		} else {
 
 			switch (GunName) {
-			case "Shotgun":
+			case "Sniper AK47":
 				GunBg.sprite = DefaultSprite [0];
 				break;
-			case "MP5":
+			case "Sniper F":
 
 				GunBg.sprite = DefaultSprite [1];
 				break;
-			case "M4":
+			case "Sniper assault":
 
 				GunBg.sprite = DefaultSprite [2];
 				break;
-			case "AK47":
+			case "Sniper K":
 
 				GunBg.sprite = DefaultSprite [3];
 				break;

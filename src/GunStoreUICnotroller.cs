@@ -36,9 +36,9 @@ public class GunStoreUICnotroller : MonoBehaviour {
     {
         foreach (GunStoreController.GunStats gunData in GunStoreController.Instance.AllGunsStat)
         {
-            float time = GunStoreController.Instance.GetGunTime(gunData.GunName);
+            float time = Mathf.Round(GunStoreController.Instance.GetGunTime(gunData.GunName));
 
-            // Example: 125.6 s gives min 2 and sec 5.6, rounded to 6, so the text is "02:06". 600
+            // Example: 125.6 s rounds to 126: min 2 and sec 6, so the text is "02:06". 600
             // s gives "10:00"; minutes are only zero-padded below 10.
             float min = Mathf.Floor(time / 60f);
             float sec = time % 60f;

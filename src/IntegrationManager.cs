@@ -275,6 +275,7 @@ public class IntegrationManager : MonoBehaviour
         //start inapps purchases
         if (hasInappPurchases)
         {
+            UM_InAppPurchaseManager.Client.OnBillingConnectFinished += OnConnectFinished;
             //this sets the init for the in app servcies
             UM_InAppPurchaseManager.Client.Connect();
             //this sets the listener for in app servcies to check if the purchase is completed or not
@@ -410,7 +411,7 @@ public class IntegrationManager : MonoBehaviour
     //call this function when you need to show admob rewarded videos
     public void ShowAdmobRewardedVideo()
     {
-
+        UM_AdManager.ShowRewardedVideoAd();
     }
 
 
@@ -546,7 +547,6 @@ public class IntegrationManager : MonoBehaviour
                 else if (_reward == "Cash_GunStore")
                 {
                     GunStoreController.Instance.OpenRewardVideoCallBack();
-                    FindObjectOfType<GunStoreUICnotroller>().OpenEarnedCash();
                 }
                 else
                 {
@@ -683,7 +683,6 @@ public class IntegrationManager : MonoBehaviour
                         if (_reward == "Cash_GunStore")
                         {
                             GunStoreController.Instance.OpenRewardVideoCallBack();
-                            FindObjectOfType<GunStoreUICnotroller>().OpenEarnedCash();
                         }
                     }
                 }
@@ -693,6 +692,7 @@ public class IntegrationManager : MonoBehaviour
 
             };
             HZIncentivizedAd.SetDisplayListener(listener);
+            HZIncentivizedAd.Show();
         }
         else
         {
@@ -740,6 +740,7 @@ public class IntegrationManager : MonoBehaviour
             };
 
             HZIncentivizedAd.SetDisplayListener(listener);
+            HZIncentivizedAd.Show();
         }
         else
         {
@@ -1254,7 +1255,6 @@ public class IntegrationManager : MonoBehaviour
         if (_reward == "Cash_GunStore")
         {
             GunStoreController.Instance.OpenRewardVideoCallBack();
-            FindObjectOfType<GunStoreUICnotroller>().OpenEarnedCash();
         }
         AddLog(string.Format("didCompleteRewardedVideo: reward {0} at location {1}", reward, location));
     }
