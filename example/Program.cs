@@ -18,7 +18,7 @@ public static class Program
     {
         Scenes.Register();
         SceneManager.LoadScene("Main");
-        Engine.Step();
+        Engine.Run(0.2f);
         Print();
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
@@ -29,6 +29,7 @@ public static class Program
             {
                 Run(line.Trim());
                 Engine.Step();
+                if (Time.timeSinceLevelLoad == 0) Engine.Step();
             }
             catch (Exception e)
             {

@@ -65,7 +65,6 @@ public static class Scenes
     {
         Transform t = Obj(name + i, parent).transform;
         t.position = new Vector3(i * 10, 2, i * 5);
-        t.rotation = Quaternion.Euler(0, i * 30, 0);
         return t;
     }).ToArray();
 
@@ -104,7 +103,7 @@ public static class Scenes
         im.HeyzappTxt = NewText("HeyzappStatus", im.CanvasObj.transform);
         im.BannerValuestatus = NewText("BannerStatus", im.CanvasObj.transform);
         im.Description = "Take the shot with me!";
-        im.ShareTexture = new Texture2D(64, 64);
+        im.ShareTexture = new Texture2D(64, 64, TextureFormat.RGBA32, false);
         im.notificationmanager = new[]
         {
             new IntegrationManager.NotificationManager { Description = "Your guns are waiting, soldier!", Seconds = 3600, isRewarded = true, ValueRewards = 100 },
@@ -140,8 +139,10 @@ public static class Scenes
         gc.moreGameButton = Panel("MoreGameButton", canvas, "More Games", false);
         gc.popup = popup;
         gc.FreeCash = Prefab(Panel("FreeCash", null, "Watch a video for free cash"));
-        gc.GameUp = Prefab(Obj("GameUp", null, typeof(GameUp)));
-        gc.GameOver = Prefab(Obj("GameOver", null, typeof(GameOver)));
+        gc.GameUp = Prefab(Panel("GameUp", null, "Mission complete!"));
+        gc.GameUp.AddComponent<GameUp>();
+        gc.GameOver = Prefab(Panel("GameOver", null, "Mission failed"));
+        gc.GameOver.AddComponent<GameOver>();
         gc.popUpParent = Obj("PopUps", canvas);
         gc.TutorialGuidePopUp = Panel("TutorialPopUp", canvas, "Buy play time on a gun, then press Play", false);
         gc.CashEffect = Add<ParticleSystem>("CashEffect");
@@ -156,12 +157,13 @@ public static class Scenes
         ui.AK47Text = times[3];
         ui.GrenadeText = NewText("Grenades", storePage);
         ui.NextButton = Panel("NextButton", storePage, "Next");
-        ui.NotEnoughMoney = Panel("NotEnoughMoney", storePage, "Not enough money!", false);
-        ui.PurchaseTimeUp = Obj("PurchaseTimeUp", storePage);
+        // The store's popups sit beside the pages, so the skin panel shows them while the store is off.
+        ui.NotEnoughMoney = Panel("NotEnoughMoney", canvas, "Not enough money!", false);
+        ui.PurchaseTimeUp = Obj("PurchaseTimeUp", canvas);
         ui.ItemName = NewText("ItemName", ui.PurchaseTimeUp.transform);
         ui.PurchaseTimeUp.SetActive(false);
-        ui.EarnedCash = Panel("EarnedCash", storePage, "You earned 500 cash!", false);
-        ui.VideoNotAvaible = Panel("VideoNotAvaible", storePage, "No video available right now.", false);
+        ui.EarnedCash = Panel("EarnedCash", canvas, "You earned 500 cash!", false);
+        ui.VideoNotAvaible = Panel("VideoNotAvaible", canvas, "No video available right now.", false);
 
         GameObject skinPanel = Obj("SkinPanel", canvas);
         GunSkinUI skin = skinPanel.AddComponent<GunSkinUI>();

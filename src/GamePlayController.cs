@@ -419,6 +419,7 @@ public class GamePlayController : MonoBehaviour
 					PlayerPrefs.SetFloat("Timer",PlayerPrefs.GetFloat("Timer") + Time.timeSinceLevelLoad);
 					loadObj.GetComponent<Loading>().levelName("Main");
 					PlayerPrefs.SetString("GameStatus","NONE");
+					Time.timeScale = 1;
 				}
 				loadObj.gameObject.transform.SetParent (CanvasObj.transform, false);
 			} else if(gameStatus.Equals("gameover") || gameStatus.Equals("gameup")){

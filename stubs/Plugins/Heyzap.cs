@@ -33,9 +33,6 @@ public static class HZInterstitialAd
     }
 }
 
-/// <summary>
-/// A show uses the fetched ad up and tells the listener how it ended.
-/// </summary>
 public static class HZIncentivizedAd
 {
     public delegate void AdDisplayListener(string state, string tag);

@@ -7,9 +7,6 @@ public enum LeanTweenType
     linear, easeInSine, easeOutElastic
 }
 
-/// <summary>
-/// One running tween of a position (move) or a local scale.
-/// </summary>
 public class LTDescr
 {
     readonly Transform target;

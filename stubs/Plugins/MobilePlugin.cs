@@ -34,8 +34,7 @@ public static class UM_AdManager
 
     public static void Init()
     {
-        GoogleMobileAdSettings s = GoogleMobileAdSettings.Instance;
-        Debug.Log("UM_AdManager: init, banner " + s.Android_BannersUnitId + ", interstitial " + s.Android_InterstisialsUnitId + ", rewarded " + s.Android_RewardedVideoAdUnitId);
+        Debug.Log("UM_AdManager: init, banner unit " + GoogleMobileAdSettings.Instance.Android_BannersUnitId);
     }
 
     public static void StartInterstitialAd()
