@@ -673,14 +673,13 @@ public class IntegrationManager : MonoBehaviour
                     zo.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
                     zo.name = "VideoCompleted";
                     zo.transform.SetParent(instance.popUpParent.transform, false);
-                    // The store branch runs only for a key other than Cash, Gold or Coin, and then
-                    // checks the stored key rather than the argument.
+                    // The store branch runs only for a key other than Cash, Gold or Coin.
                     if (typeOfReward.Equals("Cash") || typeOfReward.Equals("Gold") || typeOfReward.Equals("Coin"))
                     {
                     }
                     else
                     {
-                        if (_reward == "Cash_GunStore")
+                        if (typeOfReward == "Cash_GunStore")
                         {
                             GunStoreController.Instance.OpenRewardVideoCallBack();
                         }

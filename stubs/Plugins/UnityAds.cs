@@ -19,7 +19,7 @@ public static class Advertisement
     public static ShowResult NextResult = ShowResult.Finished;
     public static readonly bool isSupported = true;
 
-    public static bool isInitialized { get; private set; }
+    public static bool isInitialized { get; set; }
 
     public static void Initialize(string gameId, bool testMode = false)
     {
