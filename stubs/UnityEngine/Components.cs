@@ -26,11 +26,10 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool isPlaying;
-        public AudioClip lastPlayed;
 
-        public void Play() { isPlaying = true; lastPlayed = clip; }
+        public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class AudioClip : Object

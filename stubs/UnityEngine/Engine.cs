@@ -73,7 +73,6 @@ namespace UnityEngine
             frame++;
             keysUp = released;
             released = new HashSet<KeyCode>();
-            Time.unscaledDeltaTime = step;
             Time.deltaTime = step * Time.timeScale;
             time += Time.deltaTime;
 
@@ -385,7 +384,6 @@ namespace UnityEngine
                 else if (top.Current is WaitForEndOfFrame) r.endOfFrame = true;
                 return;
             }
-            r.done = true;
             routines.Remove(r);
         }
 

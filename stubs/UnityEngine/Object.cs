@@ -191,11 +191,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public void SetParent(Transform parent)
         {
             SetParent(parent, true);
@@ -270,7 +265,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal int resumeFrame;
         internal double resumeTime;
-        internal bool endOfFrame, done;
+        internal bool endOfFrame;
     }
 
     public class YieldInstruction

@@ -28,6 +28,5 @@ namespace UnityEngine.UI
 
     public class Button : Behaviour
     {
-        public bool interactable = true;
     }
 }
