@@ -280,8 +280,7 @@ namespace UnityEngine
         /// </summary>
         internal static Object Clone(Object original)
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) return (Object)original.GetType().GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             bool wasBuilding = building;
             building = true;
