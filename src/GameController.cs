@@ -202,9 +202,6 @@ public class GameController : MonoBehaviour
                 int rXp = currentXp - nextTargetXp;
                 PlayerPrefs.SetInt("curr_xp", rXp);
                 currentXp = PlayerPrefs.GetInt("curr_xp");
-                // Redraws with the reduced XP before the level changes, so this call reads the old
-                // threshold.
-                setHeaderUI("xp", 0);
                 setHeaderUI("lvl", 1);
                 TextAsset textAsset = Resources.Load("CustomData/PlayerLevels") as TextAsset;
                 // The level data is read again after the level increases so that xpNeeded becomes
@@ -567,11 +564,11 @@ public class GameController : MonoBehaviour
     {
         isCounter = true;
         cashCurrent = PlayerPrefs.GetInt("total_cash");
-        // The target is the stored total plus inc. The stored total itself changes only when the
-        // counter in Update reaches the target.
-        cashTarget = PlayerPrefs.GetInt("total_cash") + inc;
+        cashValue += inc;
+        // The target is the stored total plus all that is pending. The stored total itself changes
+        // only when the counter in Update reaches the target.
+        cashTarget = PlayerPrefs.GetInt("total_cash") + cashValue;
         isCashUpdated = true;
-        cashValue = inc;
         CashEffect.Play();
     }
     /// <summary>
@@ -581,8 +578,8 @@ public class GameController : MonoBehaviour
     {
         isCounter = true;
         goldCurrent = PlayerPrefs.GetInt("total_gold");
-        goldTarget = PlayerPrefs.GetInt("total_gold") + inc;
-        goldValue = inc;
+        goldValue += inc;
+        goldTarget = PlayerPrefs.GetInt("total_gold") + goldValue;
         isGoldUpdated = true;
         GoldEffect.Play();
     }

@@ -17,6 +17,7 @@ public class GameUp : MonoBehaviour
             GameC = FindObjectOfType<GameController>();
         }
         GameC.UpdateScore(PlayerPrefs.GetInt("PlayerGameScore"));
+        PlayerPrefs.SetInt("PlayerGameScore", 0);
         GameC.UpdateCash(PlayerPrefs.GetInt("LevelBonus"));
         PlayerPrefs.SetString("GameStatus", "NONE");
     }

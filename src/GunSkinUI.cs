@@ -50,6 +50,7 @@ public class GunSkinUI : MonoBehaviour {
 				int tempPrice = gStat.GunSkinPrice;
 					if (tempPrice <= PlayerPrefs.GetInt ("total_cash")) {
 						PlayerPrefs.SetInt ("total_cash", PlayerPrefs.GetInt ("total_cash") - tempPrice);
+						ref_GunStoreUIController.UpdateCashText ();
 						PlayerPrefs.SetString(gStat.GunName + "_Skin", "ApplySkin");
 					ref_GunStoreUIController.OpenPurchasePopUp (gStat.GunName,"SKIN");
 						ChangeSpriteImage (SelectedGunName,"Buy");

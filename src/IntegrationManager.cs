@@ -278,8 +278,6 @@ public class IntegrationManager : MonoBehaviour
             UM_InAppPurchaseManager.Client.OnBillingConnectFinished += OnConnectFinished;
             //this sets the init for the in app servcies
             UM_InAppPurchaseManager.Client.Connect();
-            //this sets the listener for in app servcies to check if the purchase is completed or not
-            UM_InAppPurchaseManager.Client.OnPurchaseFinished += OnPurchaseFlowFinishedAction;
         }
 
 

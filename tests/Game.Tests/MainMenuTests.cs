@@ -119,9 +119,11 @@ public class MainMenuTests : GameTest
         Engine.Step();
         Assert.Equal(Color.cyan, gc.cashTxt.color);
         Assert.Equal(1000, PlayerPrefs.GetInt("total_cash"));
+        gc.UpdateCash(100);
+        gc.UpdateGold(20);
         Engine.Run(1);
-        Assert.Equal(new[] { 1250, 130 }, new[] { PlayerPrefs.GetInt("total_cash"), PlayerPrefs.GetInt("total_gold") });
-        Assert.Equal(new[] { "1250", "130" }, new[] { Text("Cash"), Text("Gold") });
+        Assert.Equal(new[] { 1350, 150 }, new[] { PlayerPrefs.GetInt("total_cash"), PlayerPrefs.GetInt("total_gold") });
+        Assert.Equal(new[] { "1350", "150" }, new[] { Text("Cash"), Text("Gold") });
         Assert.Equal(Color.white, gc.goldTxt.color);
     }
 
@@ -144,12 +146,15 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void UpdateXP_BelowTheThreshold_KeepsTheLevel()
+    public void UpdateXP_KeepsTheLevelBelowTheThresholdAndRisesOneLevelAGain()
     {
         Load("Main");
         Find<GameController>().UpdateXP(99);
         Assert.Equal(1, PlayerPrefs.GetInt("curr_lvl"));
         Assert.Equal("99/100", Text("XP"));
+        Find<GameController>().UpdateXP(131);
+        Assert.Equal(2, PlayerPrefs.GetInt("curr_lvl"));
+        Assert.Equal("130/200", Text("XP"));
     }
 
     [Fact]
@@ -281,6 +286,7 @@ public class MainMenuTests : GameTest
 
         skin.SkinBuy();
         Assert.Equal(3000, PlayerPrefs.GetInt("total_cash"));
+        Assert.Equal("3000", Text("Cash"));
         Assert.Equal("ApplySkin", PlayerPrefs.GetString("Sniper F_Skin"));
         Assert.False(skin.BuyButton.activeSelf || skin.EquipButton.activeSelf || skin.PriceLable.activeSelf);
 

@@ -153,6 +153,11 @@ public class MissionTests : GameTest
         IntegrationManager.Instance.ShowUnityAds_RewardedVideo("doubleReward", 100);
         Engine.Run(1);
         Assert.Equal(1400, PlayerPrefs.GetInt("total_cash"));
+
+        Mission().LevelCompleted();
+        Engine.Run(9);
+        Assert.NotNull(Find<GameUp>());
+        Assert.Equal(50, PlayerPrefs.GetInt("player_score"));
     }
 
     [Theory]

@@ -268,8 +268,7 @@ public class ServicesTests : GameTest
         Load("Main");
         Hub.Purchase_Consumable("remove_ads");
         Assert.Equal("", PlayerPrefs.GetString("remove_ads"));
-        Assert.Contains("Purchase Failed", Titles());
-        Assert.DoesNotContain("Purchase success", Titles());
+        Assert.Equal(new[] { "Purchase Failed" }, Titles());
         ClosePopUps();
         UM_InAppPurchaseManager.Client.SucceedNextPurchase = true;
         Hub.Purchase_Consumable("remove_ads");
