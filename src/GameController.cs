@@ -670,7 +670,7 @@ public class GameController : MonoBehaviour
     public void GameAchState()
     {
         lastMenu = currnetMenu;
-        currnetMenu = MenuStae.store;
+        currnetMenu = MenuStae.gameAchiement;
     }
     public void PurchaseTimeState()
     {

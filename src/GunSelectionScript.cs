@@ -219,9 +219,9 @@ public class GunSelectionScript : MonoBehaviour {
 		float temp = 6;
 		LoadingPanel.SetActive (true);
 		while (temp > 0) {
-			// Uses Time.deltaTime, so this count stalls while Time.timeScale is 0; the timer is
+			// Uses unscaled time, so the count runs on while Time.timeScale is 0; the timer is
 			// decremented by unscaled steps of 1 per second.
-			temp = Mathf.MoveTowards (temp, 0, 1 * Time.deltaTime);
+			temp = Mathf.MoveTowards (temp, 0, 1 * Time.unscaledDeltaTime);
 			tempLoadingCountDown = (int)temp;
 			if (tempLoadingCountDown == 0) {
 				LoadingCounter.text = "Let's Go";
@@ -230,8 +230,8 @@ public class GunSelectionScript : MonoBehaviour {
 			}
 			yield return null;
 		}
-		// WaitForSeconds is scaled time as well; the 1.5 s pause happens after "Let's Go" appears.
-		yield return new WaitForSeconds(1.5f);
+		// Real time as well; the 1.5 s pause happens after "Let's Go" appears.
+		yield return new WaitForSecondsRealtime(1.5f);
 		GunSelectionClicked.Invoke ();
 		yield return null;
 	}

@@ -361,8 +361,9 @@ public class IntegrationManager : MonoBehaviour
         }
         UM_AdManager.ShowBanner(banner);
         // Stops any repeated hide still pending from HideBanner, so it cannot hide the banner that
-        // was just shown.
+        // was just shown, and resets the count for the next HideBanner.
         CancelInvoke("HideFūkingBanner");
+        count = 0;
     }
 
     //you can make hide banner controlled by yourself as well with the following code

@@ -23,7 +23,7 @@ namespace UnityEngine
         static bool building;
         static string pendingScene;
         internal static string sceneName = string.Empty;
-        internal static double time, levelLoadTime;
+        internal static double time, levelLoadTime, realtime;
         internal static int frame;
 
         /// <summary>
@@ -73,8 +73,10 @@ namespace UnityEngine
             frame++;
             keysUp = released;
             released = new HashSet<KeyCode>();
+            Time.unscaledDeltaTime = step;
             Time.deltaTime = step * Time.timeScale;
             time += Time.deltaTime;
+            realtime += step;
 
             List<MonoBehaviour> unstarted;
             while ((unstarted = Behaviours().Where(m => m.enabled && m.awoken && !m.started).ToList()).Count > 0)

@@ -285,4 +285,28 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
+
+    /// <summary>
+    /// Waits in unscaled time, so it runs on while Time.timeScale is 0: a nested routine that the engine steps each frame.
+    /// </summary>
+    public sealed class WaitForSecondsRealtime : IEnumerator
+    {
+        readonly double until;
+
+        public WaitForSecondsRealtime(float seconds)
+        {
+            until = Engine.realtime + seconds;
+        }
+
+        public object Current { get { return null; } }
+
+        public bool MoveNext()
+        {
+            return Engine.realtime < until;
+        }
+
+        public void Reset()
+        {
+        }
+    }
 }

@@ -10,6 +10,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float time { get { return (float)Engine.time; } }
         public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelLoadTime); } }

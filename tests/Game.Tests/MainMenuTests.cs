@@ -78,7 +78,7 @@ public class MainMenuTests : GameTest
         Assert.True(gc.moreGameButton.activeSelf);
         Assert.Equal(GameController.MenuStae.moreHame, gc.currnetMenu);
         gc.GameAchState();
-        Assert.Equal(GameController.MenuStae.store, gc.currnetMenu);
+        Assert.Equal(GameController.MenuStae.gameAchiement, gc.currnetMenu);
         gc.PurchaseTimeState();
         Assert.Equal(GameController.MenuStae.purchasetime, gc.currnetMenu);
         gc.ExiState();

@@ -10,8 +10,10 @@ public class MissionTests : GameTest
         return gs.Buttons[i].GetComponentInChildren<Text>().text;
     }
 
-    [Fact]
-    public void GunSelection_ShowsTimesAndStartsOnlyAGunWithTime()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void GunSelection_ShowsTimesAndStartsOnlyAGunWithTime(bool paused)
     {
         GamePlayController gp = Mission(returning: true);
         GunSelectionScript gs = Find<GunSelectionScript>();
@@ -22,6 +24,7 @@ public class MissionTests : GameTest
         Engine.Step();
         Assert.False(gs.isTimeStart || gs.LoadingPanel.activeSelf);
 
+        if (paused) gp.Hud("pause");
         gs.SelectGun("Sniper AK47");
         Engine.Step();
         Assert.Equal("5", gs.LoadingCounter.text);
@@ -31,6 +34,7 @@ public class MissionTests : GameTest
         Engine.Run(2.5f);
         Assert.True(gp.isGameStarted);
         Assert.False(gs.GunSelectionPanel.activeSelf);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
