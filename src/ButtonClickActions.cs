@@ -20,7 +20,7 @@ public class ButtonClickActions : MonoBehaviour
     public void PlaGame()
     {
         click();
-        GameObject loadObj = Instantiate(LoadingPrefab) as GameObject;
+        GameObject loadObj = Instantiate(LoadingPrefab);
         loadObj.transform.SetParent(CanvasObj.transform, false);
         loadObj.GetComponent<Loading>().levelName("GamePlay");
     }

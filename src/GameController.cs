@@ -90,8 +90,8 @@ public class GameController : MonoBehaviour
     {
         if (File.Exists(getPath(file) + ".xml"))
         {
-            string dataAsJson = File.ReadAllText(getPath(file) + ".xml");
-            readingXmlData(dataAsJson);
+            string xmlText = File.ReadAllText(getPath(file) + ".xml");
+            readingXmlData(xmlText);
         }
     }
     string getPath(string name)
@@ -99,10 +99,10 @@ public class GameController : MonoBehaviour
         return Application.persistentDataPath + name;
     }
 
-    void readingXmlData(string dataAsJson)
+    void readingXmlData(string xmlText)
     {
         XmlDocument doc = new XmlDocument();
-        doc.LoadXml(dataAsJson);
+        doc.LoadXml(xmlText);
         // Takes the last child of the document's last node as the list of level entries, so the
         // level data must keep that nesting or the lookup reads the wrong node.
         XmlNode root = doc.LastChild.LastChild;
@@ -148,7 +148,7 @@ public class GameController : MonoBehaviour
     #region FreeCashButton
     public void freeCashButton()
     {
-        GameObject free = Instantiate(FreeCash) as GameObject;
+        GameObject free = Instantiate(FreeCash);
         free.transform.SetParent(popUpParent.transform, false);
         free.name = "FreeCash";
 
@@ -234,7 +234,6 @@ public class GameController : MonoBehaviour
     void Start()
     {
         _mainCam = Camera.main;
-        GameConstants _gameConstants = new GameConstants();
         // check deafult data
         setDefaultGamePrefs();
 
@@ -257,7 +256,7 @@ public class GameController : MonoBehaviour
         if (PlayerPrefs.GetString("GameStatus").Equals("GameUp"))
         {
             SetInitialReference();
-            GameObject _gameup = Instantiate(GameUp) as GameObject;
+            GameObject _gameup = Instantiate(GameUp);
             _gameup.name = "GameUp Menu";
             _gameup.transform.SetParent(gameObject.transform, false);
             currnetMenu = MenuStae.gameUp;
@@ -265,7 +264,7 @@ public class GameController : MonoBehaviour
         else if (PlayerPrefs.GetString("GameStatus").Equals("GameOver"))
         {
             SetInitialReference();
-            GameObject _gameOver = Instantiate(GameOver) as GameObject;
+            GameObject _gameOver = Instantiate(GameOver);
             _gameOver.name = "GameUp Menu";
             _gameOver.transform.SetParent(gameObject.transform, false);
             currnetMenu = MenuStae.gameOver;
@@ -391,7 +390,7 @@ public class GameController : MonoBehaviour
             // Opens only one dialog at a time and never while a Loading object exists.
             if (!FindObjectOfType<PopUp>() && !FindObjectOfType<Loading>())
             {
-                GameObject quitGame = Instantiate(popup) as GameObject;
+                GameObject quitGame = Instantiate(popup);
                 quitGame.name = "Exit";
                 quitGame.GetComponent<PopUp>().setPopUp("Exit", "Do you want to exit?", "Yes", "quit");
                 quitGame.transform.SetParent(popUpParent.transform, false);
@@ -402,8 +401,8 @@ public class GameController : MonoBehaviour
 
         if (isCounter)
         {
-            timerCash += Time.deltaTime; ;
-            timerGold += Time.deltaTime; ;
+            timerCash += Time.deltaTime;
+            timerGold += Time.deltaTime;
             if (isCashUpdated)
             {
                 // The threshold is far below a frame time, so the count rises by 10 per frame.
@@ -514,7 +513,7 @@ public class GameController : MonoBehaviour
                     // for any PopUp.
                     if (!GameObject.Find("Exit") && !FindObjectOfType<Loading>())
                     {
-                        GameObject quitGame = Instantiate(popup) as GameObject;
+                        GameObject quitGame = Instantiate(popup);
                         quitGame.name = "Exit";
                         quitGame.transform.SetParent(popUpParent.transform, false);
                         quitGame.GetComponent<PopUp>().setPopUp("Exit", "Do you want to exit?", "Yes", "quit");

@@ -118,7 +118,7 @@ public class GamePlayController : MonoBehaviour
 			isOver = false;
 			hitText.CrossFadeAlpha(0f,1f, true);	
 			//Grab the level and the total target
-			level = PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level") - 1; ;
+			level = PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level") - 1;
 			IntegrationManager.Instance.UpdateAnalytics("LevelStatus", "Game Play", "Level_0" + (level+1), 1);
 			total_target = PlayerPrefs.GetInt("GP" + PlayerPrefs.GetString("GPTarget"));
 			PlayerPrefs.SetInt("LevelBonus",0);
@@ -405,7 +405,7 @@ public class GamePlayController : MonoBehaviour
 		public void showLoadingBar(string gameStatus){
 
 			if(gameStatus.Equals("paused")){
-				GameObject loadObj = (GameObject) Instantiate(loading2);
+				GameObject loadObj = Instantiate(loading2);
 				loadObj.name = "Loading...";
 				// action is only set through pauseButtonsAction, so this branch expects a replay
 				// or main choice to have been made first.
@@ -466,7 +466,7 @@ public class GamePlayController : MonoBehaviour
 					GetComponent<AudioSource>().PlayOneShot(click);
 				}
 				isPause = true;
-				GameObject pauseBoard = (GameObject) Instantiate(pauseMenu);
+				GameObject pauseBoard = Instantiate(pauseMenu);
 				// timeScale is set to 0 so WaitForSeconds-based coroutines and tweens on scaled
 				// time stop as well.
 				Time.timeScale = 0;
