@@ -31,7 +31,7 @@ public class GunStoreController : MonoBehaviour {
 			{
 				// Falls back to a scene search on first use, so Instance can be read before this
 				// object's Awake.
-				_Instance = FindObjectOfType(typeof(GunStoreController)) as GunStoreController;
+				_Instance = FindObjectOfType<GunStoreController>();
 			}
 			return _Instance;
 		}

@@ -282,13 +282,13 @@ public class GunStoreUICnotroller : MonoBehaviour {
         }
         else
         {
-            if (IntegrationManager.Instance.HasCharBoostReward())
+            if (IntegrationManager.Instance.HasChartboostReward())
             {
                 IntegrationManager.Instance.ShowChartBoost_RewardedVideo("Cash_GunStore", 500);
             }
             else
             {
-                if (IntegrationManager.Instance.HasHyzabReward())
+                if (IntegrationManager.Instance.HasHeyzapReward())
                 {
                     IntegrationManager.Instance.ShowHeyzApp_RewardsVideo("Cash_GunStore", 500);
                 }
@@ -362,8 +362,7 @@ public class GunStoreUICnotroller : MonoBehaviour {
     public void OpenEarnedCash()
     {
         DisableAll();
-        int CasH = PlayerPrefs.GetInt("total_cash");
-        PlayerPrefs.SetInt("total_cash", CasH + 500);
+        PlayerPrefs.SetInt("total_cash", PlayerPrefs.GetInt("total_cash") + 500);
         UpdateCashText();
         EarnedCash.SetActive(true);
     }

@@ -40,7 +40,7 @@ public class IntegrationManager : MonoBehaviour
             {
                 // Looked up lazily on first access. This is a scene search, so while no hub exists
                 // the property keeps returning null and repeats the search on every call.
-                _instance = FindObjectOfType(typeof(IntegrationManager)) as IntegrationManager;
+                _instance = FindObjectOfType<IntegrationManager>();
             }
             return _instance;
         }
@@ -421,9 +421,8 @@ public class IntegrationManager : MonoBehaviour
 
     public void StartUnityAds()
     {
-        string gameId = null;
         // The Android game ID is always used. The iOS ID is not read here.
-        gameId = UnityAds_AndroidID;
+        string gameId = UnityAds_AndroidID;
 
         if (string.IsNullOrEmpty(gameId))
         {
@@ -463,11 +462,11 @@ public class IntegrationManager : MonoBehaviour
     {
         return Advertisement.IsReady(UnityAds_zoneID);
     }
-    public bool HasCharBoostReward()
+    public bool HasChartboostReward()
     {
         return Chartboost.hasRewardedVideo(CBLocation.Default);
     }
-    public bool HasHyzabReward()
+    public bool HasHeyzapReward()
     {
         if (HZIncentivizedAd.IsAvailable())
         {
@@ -549,14 +548,13 @@ public class IntegrationManager : MonoBehaviour
                 }
                 else
                 {
-                    GameController instance = FindObjectOfType<GameController>();
-                    GameObject intantobj = instance.popup;
-                    GameObject zo = Instantiate(intantobj);
+                    GameController gameController = FindObjectOfType<GameController>();
+                    GameObject videoPopUp = Instantiate(gameController.popup);
                     // The popup always says 100 Cash and passes the "addreward" action; the stored
                     // reward amount is not used here.
-                    zo.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
-                    zo.name = "VideoCompleted";
-                    zo.transform.SetParent(instance.popUpParent.transform, false);
+                    videoPopUp.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
+                    videoPopUp.name = "VideoCompleted";
+                    videoPopUp.transform.SetParent(gameController.popUpParent.transform, false);
                 }
                 UpdateAnalytics("RewardVideo", "Completed", "Secessfull");
                 break;
@@ -570,12 +568,11 @@ public class IntegrationManager : MonoBehaviour
                 }
                 else
                 {
-                    GameController instance = FindObjectOfType<GameController>();
-                    GameObject intantobj = instance.popup;
-                    GameObject zo = Instantiate(intantobj);
-                    zo.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
-                    zo.name = "VideoSkipped";
-                    zo.transform.SetParent(instance.popUpParent.transform, false);
+                    GameController gameController = FindObjectOfType<GameController>();
+                    GameObject videoPopUp = Instantiate(gameController.popup);
+                    videoPopUp.GetComponent<PopUp>().setPopUp("Video Skipped", "You have skipped the video.", "CONTINUE", "ok");
+                    videoPopUp.name = "VideoSkipped";
+                    videoPopUp.transform.SetParent(gameController.popUpParent.transform, false);
                 }
                 break;
             case ShowResult.Failed:
@@ -588,12 +585,11 @@ public class IntegrationManager : MonoBehaviour
                 }
                 else
                 {
-                    GameController instance = FindObjectOfType<GameController>();
-                    GameObject intantobj = instance.popup;
-                    GameObject zo = Instantiate(intantobj);
-                    zo.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!", "CONTINUE", "ok");
-                    zo.name = "VideoFailure";
-                    zo.transform.SetParent(instance.popUpParent.transform, false);
+                    GameController gameController = FindObjectOfType<GameController>();
+                    GameObject videoPopUp = Instantiate(gameController.popup);
+                    videoPopUp.GetComponent<PopUp>().setPopUp("Connection Failure", "Check your internet connection!", "CONTINUE", "ok");
+                    videoPopUp.name = "VideoFailure";
+                    videoPopUp.transform.SetParent(gameController.popUpParent.transform, false);
                 }
                 break;
         }
@@ -666,12 +662,11 @@ public class IntegrationManager : MonoBehaviour
             {
                 if (adState.Equals("incentivized_result_complete"))
                 {
-                    GameController instance = FindObjectOfType<GameController>();
-                    GameObject intantobj = instance.popup;
-                    GameObject zo = Instantiate(intantobj);
-                    zo.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
-                    zo.name = "VideoCompleted";
-                    zo.transform.SetParent(instance.popUpParent.transform, false);
+                    GameController gameController = FindObjectOfType<GameController>();
+                    GameObject videoPopUp = Instantiate(gameController.popup);
+                    videoPopUp.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
+                    videoPopUp.name = "VideoCompleted";
+                    videoPopUp.transform.SetParent(gameController.popUpParent.transform, false);
                     // The store branch runs only for a key other than Cash, Gold or Coin.
                     if (typeOfReward.Equals("Cash") || typeOfReward.Equals("Gold") || typeOfReward.Equals("Coin"))
                     {
@@ -710,12 +705,11 @@ public class IntegrationManager : MonoBehaviour
             {
                 if (adState.Equals("incentivized_result_complete"))
                 {
-                    GameController instance = FindObjectOfType<GameController>();
-                    GameObject intantobj = instance.popup;
-                    GameObject zo = Instantiate(intantobj);
-                    zo.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
-                    zo.name = "VideoCompleted";
-                    zo.transform.SetParent(instance.popUpParent.transform, false);
+                    GameController gameController = FindObjectOfType<GameController>();
+                    GameObject videoPopUp = Instantiate(gameController.popup);
+                    videoPopUp.GetComponent<PopUp>().setPopUp("Video Reward", "You have been rewarded with 100 Cash.", "CONTINUE", "addreward");
+                    videoPopUp.name = "VideoCompleted";
+                    videoPopUp.transform.SetParent(gameController.popUpParent.transform, false);
                     if (NeedPopup)
                     {
                         GameObject instantobj = Instantiate(PopUpObj);
@@ -950,11 +944,9 @@ public class IntegrationManager : MonoBehaviour
     public string getLocalizePrice(string ProductID)
     {
 
-        string LocalizedPrice = string.Empty;
         // Reads the Android inventory, so it needs the product details already loaded. Otherwise
         // the details lookup can fail before the price is read.
-        LocalizedPrice = AndroidInAppPurchaseManager.Client.Inventory.GetProductDetails(ProductID).LocalizedPrice;
-        return LocalizedPrice;
+        return AndroidInAppPurchaseManager.Client.Inventory.GetProductDetails(ProductID).LocalizedPrice;
     }
     /// <summary>
     /// For Local Notification

@@ -235,10 +235,10 @@ public class ServicesTests : GameTest
         ClosePopUps();
         HZIncentivizedAd.NextState = "none";
         HZIncentivizedAd.Show();
-        Assert.False(Hub.HasHyzabReward());
+        Assert.False(Hub.HasHeyzapReward());
         WithUnityAds(false, Hub.ShowHeyzApp_RewardsVideo);
         Assert.Equal(new[] { "Video Unavailable" }, Titles());
-        Assert.True(Hub.HasHyzabReward());
+        Assert.True(Hub.HasHeyzapReward());
     }
 
     [Fact]
@@ -249,7 +249,7 @@ public class ServicesTests : GameTest
         string log = Logged(Hub.ShowChartBoost_RewardedVideo);
         Assert.Contains("Chartboost: rewarded video shown at Default", log);
         Assert.Contains("didCompleteRewardedVideo: reward 1 at location Default", log);
-        Assert.True(Hub.HasCharBoostReward());
+        Assert.True(Hub.HasChartboostReward());
     }
 
     [Fact]
