@@ -214,15 +214,15 @@ public class GunSelectionScript : MonoBehaviour {
 
 	IEnumerator LoadingStart()
 	{
-		// Starts at 6 so the integer cast shows 5 for the first full second; e.g. temp 5.4 shows
-		// "5", and below 1 it shows "Let's Go".
-		float temp = 6;
+		// Starts at 6 so the integer cast shows 5 for the first full second; e.g. 5.4 remaining
+		// shows "5", and below 1 it shows "Let's Go".
+		float remaining = 6;
 		LoadingPanel.SetActive (true);
-		while (temp > 0) {
+		while (remaining > 0) {
 			// Uses unscaled time, so the count runs on while Time.timeScale is 0; the timer is
 			// decremented by unscaled steps of 1 per second.
-			temp = Mathf.MoveTowards (temp, 0, 1 * Time.unscaledDeltaTime);
-			tempLoadingCountDown = (int)temp;
+			remaining = Mathf.MoveTowards (remaining, 0, 1 * Time.unscaledDeltaTime);
+			tempLoadingCountDown = (int)remaining;
 			if (tempLoadingCountDown == 0) {
 				LoadingCounter.text = "Let's Go";
 			} else {

@@ -12,7 +12,7 @@ public class PlayerPositionSwitcher : MonoBehaviour {
     void Awake() {
         int number=Random.Range(0,randomPoints.Length);
         transform.position = randomPoints[number].position;
-        transform.localEulerAngles=new Vector3(randomPoints[number].localEulerAngles.x,randomPoints[number].localEulerAngles.y,randomPoints[number].localEulerAngles.z);
+        transform.localEulerAngles=randomPoints[number].localEulerAngles;
     }
 	
 }
